@@ -1,0 +1,78 @@
+/*
+ * Keeps all of a run's mutable state in one object: its settings, search inputs, progress values
+ * and result lists. The constructor gives every member a starting value, so the lists begin empty
+ * rather than null. SetData then replaces the result and log lists and records the time of that
+ * update.
+ */
+using System.Collections.Generic;
+using System;
+using Obsalin;
+
+namespace Obsalin {
+    public class AppSession {
+        public string Code { get; set; }
+        public string Name { get; set; }
+        public string LastProcess { get; set; }
+        public string SearchKeyword { get; set; }
+        public string Category { get; set; }
+        public int TargetLimit { get; set; }
+        public bool IsDebug { get; set; }
+        public bool IsLoadImage { get; set; }
+        public int Page { get; set; }
+        public int ScrollKe { get; set; }
+        public bool IsProcessing { get; set; }
+        public bool IsStopScroll { get; set; }
+        public AppSettings Cfg { get; set; }
+        public List<LeadTarget> Targets { get; set; }
+        public List<Lead> Results { get; set; }
+        public List<Log> Logs { get; set; }
+        public List<string> ListIds { get; set; }
+        public List<string> ListIdsStr { get; set; }
+        public int JmlInsert { get; set; }
+        public int JmlUpdate { get; set; }
+        public int JmlIgnored { get; set; }
+
+        public DateTime LastUpdate { get; set; }
+
+
+
+        /// <summary>
+        /// Page and ScrollKe start at 1, TargetLimit at 10, and the three counts at 0. LastUpdate
+        /// is taken in UTC, not local time.
+        /// </summary>
+        public AppSession(string code, string name, AppSettings cfg) {
+            Code = code;
+            Name = name;
+            LastProcess = "";
+            SearchKeyword = "";
+            Category = "";
+            TargetLimit = 10;
+            IsDebug = false;
+            IsLoadImage = false;
+            Page = 1;
+            ScrollKe = 1;
+            IsProcessing = false;
+            IsStopScroll = false;
+            Cfg = cfg;
+            Targets = new List<LeadTarget>();
+            Results = new List<Lead>();
+            Logs = new List<Log>();
+            ListIds = new List<string>();
+            ListIdsStr = new List<string>();
+            JmlInsert = 0;
+            JmlUpdate = 0;
+            JmlIgnored = 0;
+            LastUpdate = DateTime.UtcNow;
+        }
+
+        /// <summary>
+        /// Stores the caller's list objects themselves, not copies, so later changes by the caller
+        /// show through here. Null arguments are stored as given.
+        /// </summary>
+        public void SetData(List<Lead> results, List<Log> logs) {
+            Results = results;
+            Logs = logs;
+            LastUpdate = DateTime.UtcNow;
+        }
+    }
+}
