@@ -26,8 +26,11 @@ namespace Obsalin
 
         public string FilterUrls { get; set; }
 
+        public string BaseUrl { get; set; }
+
         public AppSettings()
         {
+            BaseUrl = "https://avtozar.mn";
             Username = "";
             Password = "";
             PhoneFormat = global::Module1.SERT("", 878617811);

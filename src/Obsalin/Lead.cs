@@ -1,0 +1,13 @@
+namespace Obsalin
+{
+    public class Lead
+    {
+        public string Id { get; set; }
+
+        public string Title { get; set; }
+
+        public string Name { get; set; }
+
+        public string Phone { get; set; }
+    }
+}
