@@ -17,9 +17,9 @@ public class AppPlugin : IPlugin2
 	public AppPlugin(Account account, object frmMenu)
 	{
 		Account = account;
-		FrmPlugin = new FrmAvtozarMn(account, (dynamic)frmMenu);
+		FrmPlugin = new FrmAvtozarMn(account, frmMenu);
 		// The automation form must be built first, because the template receives it.
-		FrmTemplate = new FrmTemplate(account, (dynamic)frmMenu, FrmPlugin);
+		FrmTemplate = new FrmTemplate(account, frmMenu, FrmPlugin);
 	}
 
 	public string Name()
