@@ -6,7 +6,6 @@
  */
 using System.Collections.Generic;
 using System;
-using Obsalin;
 
 namespace Obsalin {
     public class AppSession {
