@@ -6,20 +6,16 @@ using System.Text;
 
 internal class Module1
 {
-    public static string SERT(string e, int n)
+    public static string SERT(string encoded, int key)
     {
         // Any other calling assembly gets null instead of text.
         if (System.Reflection.Assembly.GetExecutingAssembly().FullName == System.Reflection.Assembly.GetCallingAssembly().FullName)
         {
             StringBuilder stringBuilder = new StringBuilder();
-            string text = e;
-            int num = 0;
-            while (num < text.Length)
+            foreach (char value in encoded)
             {
-                char value = text[num];
-                // The char cast keeps only the low 16 bits of n.
-                stringBuilder.Append((char)(value ^ n));
-                num++;
+                // The char cast keeps only the low 16 bits of key.
+                stringBuilder.Append((char)(value ^ key));
             }
             return stringBuilder.ToString();
         }
